@@ -106,7 +106,7 @@ namespace WindowsFormsControlLibrary1 {
             // its current Width and Height.
             SetPoint();
             e.Graphics.DrawLines(penAxis, pointsAxis);
-            for (int i = 0; i < histogram.Length; i++) {
+            for (int i = 0; i < Math.Max(11, histogram.Length); i++) {
                 // Only 11 ticks and labels (0–10) are drawn, however many data values there are.
                 if (i < 11) {
                     //strings x:
@@ -133,7 +133,7 @@ namespace WindowsFormsControlLibrary1 {
 
         public void SetData(int[] data) {
             lock (key) {
-                Histogram=new int[]{10,10,10 };
+                Histogram=data;
             }
             this.Invalidate();
         }

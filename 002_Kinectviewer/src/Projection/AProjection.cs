@@ -10,7 +10,7 @@ namespace Kinect_viewer.Projection
     /// </summary>
     abstract class AProjection
     {
-        protected readonly String SAMPLE_XML_FILE = @"C:\Program Files\OpenNI\Data\SamplesConfig.xml";
+        protected readonly String SAMPLE_XML_FILE = System.IO.Path.Combine(Environment.GetEnvironmentVariable("OPEN_NI_INSTALL_PATH") ?? @"C:\Program Files\OpenNI", "Data", "SamplesConfig.xml");
 
         protected Context context;
         protected ScriptNode scriptNode;
