@@ -46,7 +46,7 @@ namespace Kinect_viewer
         {
             foreach (IProjection projection in projections)
                 projection.ShouldRun = false;
-            foreach (Thread thread in threads ?? new Thread[0])
+            foreach (Thread thread in threads)
                 thread.Join();
             base.OnFormClosing(e);
         }
