@@ -68,6 +68,7 @@ namespace WindowsFormsControlLibrary1 {
         /// Refresh so the next paint uses the new color.
         /// </summary>
         void SetPenBrush() {
+            brush?.Dispose(); penAxis?.Dispose(); penData?.Dispose();
             brush = new SolidBrush(StringColor);
             penAxis = new Pen(AxisColor, 0.5f);
             penData = new Pen(DataColor, 0.5f);
@@ -120,8 +121,8 @@ namespace WindowsFormsControlLibrary1 {
                         e.Graphics.DrawString(i + "", font, brush, distanceX + distanceX - 10 - offsetX, Height - i * pointCountY - distanceY - offsetY);
                 }
                 if (i < histogram.Length)
-                    e.Graphics.DrawLine(penData, new Point(i * pointCountX / 27 + distanceX + offsetX, Height - distanceY - offsetY), 
-                        new Point(i * pointCountX/27 + distanceX + offsetX, Height-distanceY - offsetY - pointCountY*histogram[i]));
+                    e.Graphics.DrawLine(penData, new Point(i * pointCountX + distanceX + offsetX, Height - distanceY - offsetY), 
+                        new Point(i * pointCountX + distanceX + offsetX, Height-distanceY - offsetY - pointCountY*histogram[i]));
             }
 
             //strings:
