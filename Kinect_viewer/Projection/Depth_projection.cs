@@ -50,7 +50,7 @@ namespace Kinect_viewer.Projection
                         UInt16* depthMemPtr = (UInt16*)depth.DepthMapPtr.ToPointer();
                         for (int y = 0; y < depthMD.YRes; ++y)
                         {
-                            byte* pDest = (byte*)((IntPtr)imageBitmapData.Scan0.ToPointer() + y * imageBitmapData.Stride);
+                            byte* pDest = (byte*)imageBitmapData.Scan0.ToPointer() + y * imageBitmapData.Stride;
 
                             for (int x = 0; x < depthMD.XRes; ++x, ++depthMemPtr)
                             {

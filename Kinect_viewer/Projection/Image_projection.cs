@@ -49,7 +49,7 @@ namespace Kinect_viewer.Projection
                     {
                         // Rows start at Scan0 plus y times Stride, because Stride may be padded
                         // past XRes times three; the source rows have no padding.
-                        byte* pDest = (byte*)((IntPtr)imageBitmapData.Scan0.ToPointer() + y * imageBitmapData.Stride);
+                        byte* pDest = (byte*)imageBitmapData.Scan0.ToPointer() + y * imageBitmapData.Stride;
                         for (int x = 0; x < imageMD.XRes; ++x)
                         {
                             byte b, g, r;
